@@ -197,10 +197,7 @@ public class Player : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// This is not a Unity message name, so it runs only when other code calls it.
-	/// </summary>
-	public void TriggerEnter2D(Collider2D other){
+	public void OnTriggerEnter2D(Collider2D other){
 
 		if(GameManager.instance.playing){
 
@@ -250,11 +247,10 @@ public class Player : MonoBehaviour {
 					
 					Audio.instance.playName("get_target");
 
-					// Runs before the score event, so achievements sees the score without this
-					// target.
-					achievements();
-					
 					GameManager.instance.eventAddScore.Invoke(pointAdd);
+
+					// Runs after the score event, so achievements sees the score with this target.
+					achievements();
 					break;
 					
 				case "Coin":
