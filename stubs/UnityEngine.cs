@@ -198,7 +198,8 @@ namespace UnityEngine {
 		}
 
 		public static void frame(){
-			foreach(var g in scene.ToList())
+			// wake recurses into children, so the roots reach every object
+			foreach(var g in scene.Where(g => g.transform.parent == null).ToList())
 				wake(g);
 			foreach(var c in behaviours().Where(c => !c.started)){
 				c.started = true;
