@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -57,12 +58,14 @@ public static class Example {
 		Console.WriteLine($"camera size {game.cam.orthographicSize:0.##} at {camera.x:0.##} {camera.y:0.##} {camera.z}");
 		for(var i = 0; i < Player.instance.transform.childCount; i++)
 			Console.WriteLine($"boat {i} x {Player.instance.transform.GetChild(i).position.x:0.##}");
-		for(var i = 0; i < 12; i++){
-			var falling = Spawner.instance.transform.GetChild(i / 3).GetChild(i % 3);
+		foreach(var falling in pool())
 			if(falling.gameObject.activeSelf)
-				Console.WriteLine($"{falling.tag} column {i / 3} y {falling.position.y:0.##}" + (falling.childCount > 0 ? " with " + falling.GetChild(0).gameObject.name : ""));
-		}
+				Console.WriteLine($"{falling.tag} column {falling.GetComponent<FallingObject>().column} y {falling.position.y:0.##}" + (falling.childCount > 0 ? " with " + falling.GetChild(0).gameObject.name : ""));
 	}
+
+	// The Spawner's copies, three in each column: 0 Point, 1 DeathTrigger, 2 Coin. The tests read
+	// them too.
+	public static Transform[] pool() => Enumerable.Range(0, 12).Select(i => Spawner.instance.transform.GetChild(i / 3).GetChild(i % 3)).ToArray();
 
 	// The scene that the engine would load. The tests build it too.
 	public static void build(){

@@ -7,8 +7,7 @@ using Xunit;
 public class Tests {
 	StringWriter printed = new StringWriter();
 	GameManager game => Example.game;
-	// The Spawner's copies, three in each column: 0 Point, 1 DeathTrigger, 2 Coin.
-	Transform[] pool => Enumerable.Range(0, 12).Select(i => Spawner.instance.transform.GetChild(i / 3).GetChild(i % 3)).ToArray();
+	Transform[] pool => Example.pool();
 
 	void start(bool play = true){
 		System.Console.SetOut(printed);
