@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Drives two boats. Boat 0 moves between triggers 0 and 1, and boat 1 moves between triggers 2 and
@@ -30,8 +29,6 @@ public class Player : MonoBehaviour {
 	
 	float[] startTime = new float[2];
 	float[] t = new float[2];
-
-	static Dictionary<string, int> ot;
 
 	void Awake(){
 		instance = this;
