@@ -72,12 +72,12 @@ public class Player : MonoBehaviour {
 	}
 
 	public void setCharacter(Character character){
-		BoatCharacter char2 = (BoatCharacter) character;
+		BoatCharacter boatCharacter = (BoatCharacter) character;
 
 		for(var i = 0; i < 2; i++){
 			GameObject child;
 			if(i == 0){
-			 	child = Instantiate(char2.characterPrefab);
+			 	child = Instantiate(boatCharacter.characterPrefab);
 			}else{
 				// The second boat comes from the SecondCar component on the first boat, so cars[0]
 				// must be set first.
